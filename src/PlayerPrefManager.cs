@@ -96,23 +96,48 @@ public class playerPrefManager: MonoBehaviour
 	
 	public void UpdateArrays()
 	{
-        
-
-    }
+		int i=0;
+		foreach(prefArray pA in prefList)
+		{
+			int j=0;
+			foreach(pref p in pA.prefs)
+			{
+				switch(pA.valueType)
+				{
+				case prefArray.valueTypes.integer:
+					prefList[i].prefs[j].Int = PlayerPrefs.GetInt(p.name+"_"+pA.name);
+					break;
+				case prefArray.valueTypes.floatingPoint:
+					prefList[i].prefs[j].Float = PlayerPrefs.GetFloat(p.name+"_"+pA.name);
+					break;
+				case prefArray.valueTypes.textString:
+					prefList[i].prefs[j]._String = PlayerPrefs.GetString(p.name+"_"+pA.name);
+					break;
+				}
+				j++;
+			}
+			i++;
+		}
+	}
 	
 	// Use this for initialization
 	void Start () 
 	{
 		ResetArrays();		
 		UpdateArrays();
+		if(autoRefreshArrays){
+			StartCoroutine("refreshArrayLoop");
+		}
 	}
 	
 	
 	
 	
 	IEnumerator refreshArrayLoop() {
-		yield return new WaitForSeconds (5.0f);
-		UpdateArrays();
+		while(true){
+			yield return new WaitForSeconds (5.0f);
+			UpdateArrays();
+		}
 	}
 	
 }

@@ -70,7 +70,7 @@ public class pointSystem : MonoBehaviour {
 		PlainText("Directness Bonus: " + directnessPoints.ToString());
 		
 		float multiplier = 1;
-		switch (manager.totalCoins)
+		switch (manager.collectedCoins)
 		{
 		case 1: multiplier = 1.2f; break;
 		case 2: multiplier = 1.4f; break;

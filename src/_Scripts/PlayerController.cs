@@ -445,6 +445,15 @@ public class PlayerController : MonoBehaviour {
 		if(!Gate.endLevel){
 			if(gTrig.state == "Exit" && !isDead){
 				leavePos = transform.position;
+				if(!stopped){
+					foreach(GameObject obj in GameObject.FindGameObjectsWithTag("climbTrigger")){
+						climbTrigger trig = obj.GetComponent<climbTrigger>();
+						if(trig.canUse){
+							if(trig.node1Colliding){ aManager.StartCoroutine("climb", trig.node2); }
+							if(trig.node2Colliding){ aManager.StartCoroutine("climb", trig.node1); }
+						}
+					}
+				}
 			}
 			if(!gTrig.isGrounded && !isDead){
 				if(currentGD == gravityDirections.South || currentGD == gravityDirections.North){

@@ -607,6 +607,15 @@ public class HUD : MonoBehaviour {
 				//check for end game variable
 					if(!finalTimeSet) {
 						finalTimeInt = Mathf.FloorToInt(Time.timeSinceLevelLoad);
+						if(!worldMan.levelIsTutorial) {
+							int savedTime = xmlWriter.instance.GetBestTime(Application.loadedLevel);
+							if(savedTime == 0 || savedTime > finalTimeInt) {
+								xmlWriter.instance.SetBestTime(Application.loadedLevel, finalTimeInt);
+							}
+							if(worldMan.collectedCoins > xmlWriter.instance.GetBestCoins(Application.loadedLevel)) {
+								xmlWriter.instance.SetBestCoins(Application.loadedLevel, worldMan.collectedCoins);
+							}
+						}
 						finalTime = timeDisplay;
 						finalTimeSet = true;
 					}

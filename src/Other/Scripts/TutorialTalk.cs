@@ -44,7 +44,7 @@ public class TutorialTalk : MonoBehaviour {
 			cameraAudio.PlayOneShot(textSound);
 		}
 		instruction = _text;
-		removeText (screenTime);
+		StartCoroutine("removeText", screenTime);
 	}
 	IEnumerator waitText(talkString text){
 		yield return new WaitForSeconds (text.waitTime);
@@ -80,6 +80,9 @@ public class TutorialTalk : MonoBehaviour {
 		GUI.skin.label.fontStyle = FontStyle.Normal;
 		GUI.color = new Color (1f, 1f, 1f, alpha);
 		GUI.skin.label.normal.background = null;
+	}
+	void Update(){
+		checkTexts();
 	}
 	void checkTexts(){
 		foreach(talkString t in texts){

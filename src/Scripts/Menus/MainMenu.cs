@@ -505,12 +505,11 @@ public class MainMenu : MonoBehaviour
                         GUI.skin.button.onNormal.background = bluebarLit;
                         GUI.skin.button.onActive.background = bluebarLit;
                         GUI.skin.label.fontSize = 15;
-                        Vector2 time = Vector2.zero;
                         string sTime = "";
                         GUI.skin.label.alignment = TextAnchor.MiddleLeft;
                         if (PlayerPrefs.HasKey("timePlayed"))
                         {
-                            time = getTime(PlayerPrefs.GetFloat("timePlayed"));
+                            Vector2 time = getTime(PlayerPrefs.GetFloat("timePlayed"));
                             if (time.y < 10) sTime = "Total Time: " + time.x.ToString() + ":0" + time.y.ToString();
                             else sTime = "Total Time: " + time.x.ToString() + ":" + time.y.ToString();
                             GUI.Label(new Rect((Screen.width - LeftOffset*2)*.446f+LeftOffset, (Screen.height - TopOffset*2)*.1148f + TopOffset, 150, 30), sTime);                                                       //total time played
@@ -798,6 +797,7 @@ public class MainMenu : MonoBehaviour
                                     qLevel = QualityLevel.Beautiful;
                                     break;
                             }
+                            QualitySettings.currentLevel = qLevel;
                             Screen.SetResolution(selectedRes.width, selectedRes.height, fullscreen);
                             menu = Menus.main;
                         }

@@ -10,7 +10,7 @@ public class basicCutscene : MonoBehaviour {
 	}
 	IEnumerator endCutscene(){
 		yield return new WaitForSeconds(movieLenght);
-		PlayerPrefs.SetInt ("noSplas", 1);
+		PlayerPrefs.SetInt ("noSplash", 1);
 		Application.LoadLevel("menu");
 	}
 	void OnGUI(){

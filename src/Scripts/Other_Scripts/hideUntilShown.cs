@@ -16,12 +16,12 @@ public class hideUntilShown : MonoBehaviour {
 	}
 	void OnBecameVisible(){
 		hidden = false;
-		if(cam.zoomOut==false && Gate.endLevel==false && cam.screenIsDeath==false && player.doing.dead==false && player.doing.won==false && cam.move==true && cam.hud.gameState == HUD.gameStates.game && hidden==false){
+		if(cam.zoomOut==false && Gate.endLevel==false && cam.screenIsDeath==false && player.doing.dead==false && player.doing.won==false && cam.move==true && cam.hud.gameState == HUD.gameStates.play && hidden==false){
             Unhide();
 		}
 	}
 	void Unhide(){
-		if(Gate.endLevel == false && cam.screenIsDeath == false && player.doing.dead == false && player.doing.won == false && cam.move == true && cam.hud.gameState == HUD.gameStates.game){
+		if(Gate.endLevel == false && cam.screenIsDeath == false && player.doing.dead == false && player.doing.won == false && cam.move == true && cam.hud.gameState == HUD.gameStates.play){
 			gameObject.layer = 8;
 			hidden = false;
 		}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class effectManager : MonoBehaviour {
+	public void e_jump(){
+		GetComponent<ParticleEmitter>().Emit();
+	}
+}
