@@ -73,7 +73,7 @@ public static class Scenes {
 	public static void Start(string scene) {
 		Engine.Reset();
 		Commands.Restart();
-		if (saveFolder != null && Directory.Exists(saveFolder)) Directory.Delete(saveFolder);
+		if (saveFolder != null && Directory.Exists(saveFolder)) Directory.Delete(saveFolder, true);
 		saveFolder = Directory.CreateTempSubdirectory("example").FullName;
 		File.Copy(Path.Combine(AppContext.BaseDirectory, "saves.xml"), Path.Combine(saveFolder, "saves.xml"));
 		Application.dataPath = saveFolder;
@@ -96,7 +96,10 @@ public static class Scenes {
 		menu.min = -0.1f;
 		menu.max = 0.7f;
 		Manager();
-		Add<AudioSource>(Obj("backgroundMusic"));
+		AudioSource music = Add<AudioSource>(Obj("backgroundMusic"));
+		music.clip = new AudioClip();
+		music.clip.name = "menuMusic";
+		music.loop = true;
 		LoadScreen(0, 100);
 		playerPrefManager ppm = Add<playerPrefManager>(Obj("playerPrefManager"));
 		ppm.autoRefreshArrays = true;
