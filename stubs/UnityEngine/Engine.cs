@@ -107,7 +107,7 @@ namespace UnityEngine {
 		internal class Pending { public MonoBehaviour owner; public string name; public double at; }
 		class Contact { public Collider a, b; public bool entered, ending; }
 
-		public const float frameTime = 0.05f;
+		const float frameTime = 0.05f;
 		public static List<string> Drawn = new List<string>();
 		public static List<Exception> Errors = new List<Exception>();
 		public static bool quit;
