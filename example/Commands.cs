@@ -34,10 +34,10 @@ public static class Commands {
 		if (command == "frames" && w.Length == 2) {
 			int n = int.Parse(w[1], CultureInfo.InvariantCulture);
 			for (int i = 0; i < n; i++) {
-				string before = Application.loadedLevelName;
+				int loads = Engine.loads;
 				Engine.Frame();
-				// a load ends the frame, so the new scene has had no time yet (a reload of the same scene shows too)
-				if (Application.loadedLevelName != before || (Time.timeSinceLevelLoad == 0 && Time.deltaTime > 0)) output.Add("scene " + Application.loadedLevelName);
+				// a load ends the frame (a reload of the same scene shows too)
+				if (Engine.loads != loads) output.Add("scene " + Application.loadedLevelName);
 				NewErrors(output);
 				if (Engine.quit && !quitShown) {
 					output.Add("quit");

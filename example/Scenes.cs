@@ -95,6 +95,8 @@ public static class Scenes {
 		menu.slabSpeed = 5;
 		menu.min = -0.1f;
 		menu.max = 0.7f;
+		menu.phoneScreenGT.width = 1024;
+		menu.phoneScreenGT.height = 640;
 		Manager();
 		AudioSource music = Add<AudioSource>(Obj("backgroundMusic"));
 		music.clip = new AudioClip();
@@ -131,7 +133,6 @@ public static class Scenes {
 		worldManager world = Add<worldManager>(Obj("worldManager"));
 		GameObject hudObject = Obj("HUD");
 		HUD hud = Add<HUD>(hudObject);
-		hud.compassNeedle = Obj("compassNeedle", hudObject, 0, 0);
 		if (t > 0) {
 			theGate.normalGate = true;
 			world.stageName = "Tutorial";
@@ -159,6 +160,7 @@ public static class Scenes {
 		GameObject music = Obj("backgroundMusic");
 		musicController mc = Add<musicController>(music);
 		mc.bgMusicSource = Add<AudioSource>(music);
+		mc.clips.background.length = 120;
 		Add<AudioSource>(Obj("miscSfx"));
 
 		GameObject camObject = Obj("Cam", 0, 0.5f, -6);
@@ -172,10 +174,8 @@ public static class Scenes {
 		cam.cam = mainCamera.transform;
 		cam.spinnerFX = Obj("spinnerFX", camObject, 0, 0).transform;
 		cam.zoomPos = new Vector3(0, 0, -20);
+		hud.compassNeedle = Obj("compassNeedle", camObject, 0, 0);
 
-		GameObject effects = Obj("effectManager");
-		Add<effectManager>(effects);
-		Add<ParticleEmitter>(effects);
 		GameObject faded = Obj("fadedPlayer", 0, -5);
 		Add<fadedPlayer>(faded);
 		Add<Animation>(faded);
@@ -188,6 +188,11 @@ public static class Scenes {
 		Trigger<BoxCollider>(spinner);
 
 		LevelObjects(vig);
+		for (int i = 1; i <= 3; i++) {
+			GameObject orb = Obj("orb" + i, 43 + i * 2, 0.5f);
+			Add<coin>(orb);
+			Trigger<SphereCollider>(orb);
+		}
 		if (pieceLevel) {
 			GameObject cp = Obj("computerPiece", 51, 0.5f);
 			Add<computerPiece>(cp).stage = pieceNames[stage - 1];
@@ -213,6 +218,7 @@ public static class Scenes {
 		Add<hideUntilShown>(fader);
 		f.bolt1 = Add<ParticleRenderer>(Obj("bolt1", fader, 0, 0));
 		f.bolt2 = Add<ParticleRenderer>(Obj("bolt2", fader, 0, 0));
+		f.attatchedNodes = faderBlock.GetComponentsInChildren<climbTrigger>();
 
 		GameObject killer = Obj("Killer", 15, 0.5f);
 		Killer k = Add<Killer>(killer);
@@ -242,7 +248,7 @@ public static class Scenes {
 		GameObject mover = Obj("movingBox", 24, 0);
 		Add<AudioSource>(mover);
 		movingBox box = Add<movingBox>(mover);
-		box.endPoint = Obj("endPoint", mover, 0, 3).transform;
+		box.endPoint = Obj("endPoint", 24, 3).transform;
 		box.Switch = Obj("Switch", mover, 0, 0.6f);
 		GameObject moverPlat = Obj("moverPlat", mover, 0, 0);
 		moverPlat.tag = "movingPlat";
@@ -253,6 +259,7 @@ public static class Scenes {
 
 		GameObject appear = Obj("appearBox", 27, 0);
 		Add<BoxCollider>(appear);
+		ClimbTriggers(appear);
 		appearBox ab = Add<appearBox>(appear);
 		ab.anim = Add<Animation>(appear);
 		ab.spawner = TriggerObject("spawner", appear, 0, 0.6f);
@@ -310,6 +317,9 @@ public static class Scenes {
 		Trigger<BoxCollider>(g).size = new Vector3(0.1f, 0.05f, 0.1f);
 		pc.lTrig = TriggerObject("lTrig", go, -0.12f, 0);
 		pc.rTrig = TriggerObject("rTrig", go, 0.12f, 0);
+		GameObject effects = Obj("effectManager", go, 0, -0.25f);
+		Add<effectManager>(effects);
+		Add<ParticleEmitter>(effects);
 		GameObject poses = Chain(go, "movementOffset", "rotationOffset", "shiftposes");
 		pc.graphics = go.transform.FindChild("movementOffset");
 		animationManager am = Add<animationManager>(poses);
@@ -330,26 +340,27 @@ public static class Scenes {
 		return go;
 	}
 
-	// TopLeftCT, TopRightCT, BottomRightCT, BottomLeftCT, each holding node1 and node2 (CTNodes, oriented as CTNode.Start expects).
+	// TopLeftCT, TopRightCT, BottomRightCT, BottomLeftCT stand at the block's centre, turned about z by 90, 0, 270 and 180,
+	// each holding node1 at (0.24, 0.7) and node2 at (0.7, 0.24) in its turned frame, as the scripts that move nodes put them.
 	static void ClimbTriggers(GameObject block) {
-		Corner(block, "TopLeftCT", -1, 1, CTNode.orientations.South, CTNode.orientations.East);
-		Corner(block, "TopRightCT", 1, 1, CTNode.orientations.South, CTNode.orientations.West);
-		Corner(block, "BottomRightCT", 1, -1, CTNode.orientations.West, CTNode.orientations.North);
-		Corner(block, "BottomLeftCT", -1, -1, CTNode.orientations.North, CTNode.orientations.East);
+		Corner(block, "TopLeftCT", 90, CTNode.orientations.East, CTNode.orientations.South);
+		Corner(block, "TopRightCT", 0, CTNode.orientations.South, CTNode.orientations.West);
+		Corner(block, "BottomRightCT", 270, CTNode.orientations.West, CTNode.orientations.North);
+		Corner(block, "BottomLeftCT", 180, CTNode.orientations.North, CTNode.orientations.East);
 	}
 
-	static void Corner(GameObject block, string name, int sx, int sy, CTNode.orientations o1, CTNode.orientations o2) {
-		GameObject ct = Obj(name, block, sx * 0.5f, sy * 0.5f);
+	static void Corner(GameObject block, string name, float turn, CTNode.orientations o1, CTNode.orientations o2) {
+		GameObject ct = Obj(name, block, 0, 0);
+		ct.transform.localEulerAngles = new Vector3(0, 0, turn);
 		ct.tag = "climbTrigger";
 		climbTrigger trigger = Add<climbTrigger>(ct);
-		trigger.node1 = Node(ct, "node1", o1, sx, sy);
-		trigger.node2 = Node(ct, "node2", o2, sx, sy);
+		trigger.node1 = Node(ct, "node1", o1, 0.24f, 0.7f);
+		trigger.node2 = Node(ct, "node2", o2, 0.7f, 0.24f);
 	}
 
-	// A node stands by the corner on the face its orientation (the gravity there) points into.
-	static CTNode Node(GameObject ct, string name, CTNode.orientations o, int sx, int sy) {
-		bool onTopOrBottom = o == CTNode.orientations.South || o == CTNode.orientations.North;
-		GameObject go = onTopOrBottom ? Obj(name, ct, -sx * 0.25f, sy * 0.25f) : Obj(name, ct, sx * 0.25f, -sy * 0.25f);
+	// A node stands by a face of the block; its orientation is the gravity there.
+	static CTNode Node(GameObject ct, string name, CTNode.orientations o, float x, float y) {
+		GameObject go = Obj(name, ct, x, y);
 		CTNode node = Add<CTNode>(go);
 		node.orientation = o;
 		Trigger<SphereCollider>(go).radius = 0.1f;

@@ -52,6 +52,15 @@ public class GameManager : MonoBehaviour {
 			break;
 		}
 		
+		//post-fx from the saved setting; the menu has none of them
+		bool postfx = xmlWriter.instance.getSetting("postfx") == 1;
+		DoF = (DepthOfField)FindObjectOfType(typeof(DepthOfField));
+		bloom = (BloomAndFlares)FindObjectOfType(typeof(BloomAndFlares));
+		vignetting = (Vignetting)FindObjectOfType(typeof(Vignetting));
+		if(DoF){ DoF.enabled = postfx; }
+		if(bloom){ bloom.enabled = postfx; }
+		if(vignetting){ vignetting.enabled = postfx; }
+		
 		setUnlockedTuts = true;
 		
 		// find the total amount of levels in the game

@@ -79,6 +79,14 @@ public class PlayerController : MonoBehaviour {
 		wallShiftDelay = 0.1f;
 	}
 
+	//the climb turns round when the node's gravity (South 1, East 2, North 3, West 4) is one more than shiftDirection
+	void climb(CTNode node){
+		int[] directions = {3, 1, 2, 4};
+		worldManager manager = (worldManager)FindObjectOfType(typeof(worldManager));
+		manager.turnAroundOnClimb = directions[(int)node.orientation] == shiftDirection % 4 + 1;
+		aManager.StartCoroutine("climb", node);
+	}
+
 	public void zeroMoveX(){
 		moveDirection.x = 0;
 		airControl = false;
@@ -176,6 +184,17 @@ public class PlayerController : MonoBehaviour {
 			}
 		}else{
 			onNegater = false;
+		}
+
+		//climb as the feet leave the ground (onNegater still tells that ground), not on a jump
+		if(gTrig.state == "Exit" && !isDead && !stopped && !doing.jumping && !Gate.endLevel){
+			foreach(GameObject obj in GameObject.FindGameObjectsWithTag("climbTrigger")){
+				climbTrigger trig = obj.GetComponent<climbTrigger>();
+				if(trig.canUse){
+					if(trig.node1Colliding){ climb(trig.node2); }
+					if(trig.node2Colliding){ climb(trig.node1); }
+				}
+			}
 		}
 
 		if(shiftDirection < 1){shiftDirection+=4;}
@@ -445,15 +464,6 @@ public class PlayerController : MonoBehaviour {
 		if(!Gate.endLevel){
 			if(gTrig.state == "Exit" && !isDead){
 				leavePos = transform.position;
-				if(!stopped){
-					foreach(GameObject obj in GameObject.FindGameObjectsWithTag("climbTrigger")){
-						climbTrigger trig = obj.GetComponent<climbTrigger>();
-						if(trig.canUse){
-							if(trig.node1Colliding){ aManager.StartCoroutine("climb", trig.node2); }
-							if(trig.node2Colliding){ aManager.StartCoroutine("climb", trig.node1); }
-						}
-					}
-				}
 			}
 			if(!gTrig.isGrounded && !isDead){
 				if(currentGD == gravityDirections.South || currentGD == gravityDirections.North){

@@ -27,6 +27,7 @@ public class alphaAnim : MonoBehaviour {
 		if(!parentPlat.playerStanding) {
 			playedFastAnim = false;
 			StopCoroutine("fastAnim");
+			playingFastAnim = false;
 		}
 
 		if(!playingFastAnim) {

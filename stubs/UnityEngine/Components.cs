@@ -97,6 +97,8 @@ namespace UnityEngine {
 	}
 
 	public class AnimationState {
+		public string name;
+		public bool enabled;
 		public float length = 1, speed = 1;
 		public int layer;
 		public WrapMode wrapMode;
@@ -113,17 +115,28 @@ namespace UnityEngine {
 		public AnimationState this[string name] {
 			get {
 				AnimationState s;
-				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState();
+				if (!states.TryGetValue(name, out s)) states[name] = s = new AnimationState { name = name };
 				return s;
 			}
 		}
 		public void AddClip(AnimationClip clip, string newName) { this[newName].length = clip != null ? clip.length : 1; }
-		public bool Play(string animation) { playing = this[animation]; playedAt = Engine.time; return true; }
-		public bool Play(string animation, PlayMode mode) { return Play(animation); }
-		public void CrossFade(string animation) { if (playing != this[animation] || !isPlaying) Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { CrossFade(animation); }
-		public void CrossFade(string animation, float fadeLength, PlayMode mode) { CrossFade(animation); }
-		public void Stop() { playing = null; }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+		// The clip starts and stops the others on its layer (or all); the last one started is the one `playing`.
+		public bool Play(string animation, PlayMode mode) {
+			AnimationState clip = this[animation];
+			foreach (AnimationState other in states.Values) if (mode == PlayMode.StopAll || other.layer == clip.layer) other.enabled = false;
+			clip.enabled = true;
+			playing = clip;
+			playedAt = Engine.time;
+			return true;
+		}
+		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
+		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
+		public void CrossFade(string animation, float fadeLength, PlayMode mode) { if (playing != this[animation] || !isPlaying) Play(animation, mode); }
+		public void Stop() {
+			foreach (AnimationState s in states.Values) s.enabled = false;
+			playing = null;
+		}
 		public bool isPlaying {
 			get {
 				if (playing == null) return false;
@@ -135,7 +148,7 @@ namespace UnityEngine {
 		internal override void OnCopied() {
 			Dictionary<string, AnimationState> copy = new Dictionary<string, AnimationState>();
 			foreach (KeyValuePair<string, AnimationState> s in states)
-				copy[s.Key] = new AnimationState { length = s.Value.length, speed = s.Value.speed, layer = s.Value.layer, wrapMode = s.Value.wrapMode };
+				copy[s.Key] = new AnimationState { name = s.Key, length = s.Value.length, speed = s.Value.speed, layer = s.Value.layer, wrapMode = s.Value.wrapMode };
 			states = copy;
 			playing = null;
 		}

@@ -111,6 +111,7 @@ namespace UnityEngine {
 		public static List<string> Drawn = new List<string>();
 		public static List<Exception> Errors = new List<Exception>();
 		public static bool quit;
+		public static int loads;
 
 		internal static List<GameObject> scene = new List<GameObject>();
 		internal static List<string> sceneNames = new List<string>();
@@ -172,6 +173,7 @@ namespace UnityEngine {
 			if (!scenes.TryGetValue(name, out build)) { Errors.Add(new ArgumentException("Level '" + name + "' couldn't be loaded")); return; }
 			foreach (GameObject go in scene.ToArray()) Kill(go);
 			scene.Clear(); toStart.Clear(); toAwake.Clear(); routines.Clear(); invokes.Clear(); contacts.Clear(); destroyQueue.Clear();
+			loads++;
 			Application.loadedLevel = sceneNames.IndexOf(name);
 			Application.loadedLevelName = name;
 			levelLoadedAt = time;

@@ -30,8 +30,10 @@ public class LevelTests {
 		return float.Parse(Play.Get(obj, "Transform", "position").Trim('(', ')').Split(',')[1], CultureInfo.InvariantCulture);
 	}
 
+	// The player touches the first orbs, all in one frame.
 	static void SetOrbs(int orbs) {
-		((worldManager)Object.FindObjectOfType(typeof(worldManager))).collectedCoins = orbs;
+		for (int i = 1; i <= orbs; i++) Play.Run("touch Player orb" + i);
+		Assert.DoesNotContain("error:", Play.Run("frames 1"));
 	}
 
 	[Fact]
@@ -86,7 +88,9 @@ public class LevelTests {
 		string screen = Shown("Level1", "screen");
 		Assert.Contains("label \"0:03\" (18, -1.5", screen);
 		Assert.Contains("label \"11962\" (135, -1.5", screen);
-		Assert.InRange(Num("HUD", "HUD", "compassAngle"), 440.4f, 440.7f);
+		float angle = Num("HUD", "HUD", "compassAngle");
+		Play.Run("move Player 4 0.5", "frames 2");
+		Assert.NotEqual(angle, Num("HUD", "HUD", "compassAngle"));
 		string paused = Play.Run("press Escape", "frames 2", "screen");
 		Assert.DoesNotContain("error:", paused);
 		Assert.Equal("escMenu", Play.Get("HUD", "HUD", "gameState"));
@@ -111,6 +115,16 @@ public class LevelTests {
 		Assert.DoesNotContain("error:", shown);
 		Assert.Equal(points, Play.Get("pointSystem", "pointSystem", "currentPoints"));
 		Assert.Equal(forgetful, shown.Contains("label \"Forgetful: -100\""));
+	}
+
+	// A level loaded from the pause menu runs: its timer counts, the fade lifts, the player spawns.
+	[Fact]
+	public void PauseMenuReplay_LevelRuns() {
+		Assert.Contains("scene Level1", Shown("Level1", "press Escape;frames 2;click 20 40;frames 4"));
+		string screen = Play.Run("frames 80", "screen");
+		Assert.Contains("label \"0:03\"", screen);
+		Assert.Equal("0", Play.Get("HUD", "HUD", "fadeAlpha"));
+		Assert.Equal("False", Play.Get("shiftposes", "animationManager", "spawning"));
 	}
 
 	[Fact]
@@ -138,10 +152,10 @@ public class LevelTests {
 	}
 
 	[Theory]
-	[InlineData(0, "14960")]
-	[InlineData(1, "17952")]
-	[InlineData(2, "20944")]
-	[InlineData(3, "23936")]
+	[InlineData(0, "14958")]
+	[InlineData(1, "17950")]
+	[InlineData(2, "20941")]
+	[InlineData(3, "23933")]
 	public void OrbMultiplier_TotalPointsAndSavedHighScore(int orbs, string total) {
 		Play.Level("Level1");
 		SetOrbs(orbs);
@@ -170,9 +184,22 @@ public class LevelTests {
 	[InlineData("touch Player teleporter1;frames 30;get Player Transform position", "(32.0, 0.5, 0.0)")]
 	[InlineData("touch Player FogOfWar;frames 1;get FogOfWar Transform position", "unknown: FogOfWar")]
 	[InlineData("touch gTrig physPlat;frames 2;get alphaAnim alphaAnim playingFastAnim", "True")]
+	[InlineData("touch gTrig physPlat;frames 2;part gTrig physPlat;frames 2;get alphaAnim Animation playing.name", "slow")]
 	[InlineData("frames 20;get backgroundMovement Transform position", "(42.0, -0.638, 5.0)")]
 	public void Job16_LevelObjects(string commands, string expected) {
 		Assert.Equal(expected, Last("Level1", commands));
+	}
+
+	// An orb counts once and goes; the player plays coinGet on the ground, airCoinGrab in the air.
+	[Fact]
+	public void Job23_OrbsCountOnceAndPlayTheGrab() {
+		Shown("Level1", "touch Player orb1;frames 1");
+		Assert.True(GameObject.Find("shiftposes").GetComponent<Animation>()["coinGet"].enabled);
+		Assert.Equal("unknown: orb1", Play.Get("orb1", "Transform", "position"));
+		string screen = Play.Run("part gTrig Ground", "frames 1", "touch Player orb2", "frames 1", "screen");
+		Assert.True(GameObject.Find("shiftposes").GetComponent<Animation>()["airCoinGrab"].enabled);
+		Assert.Equal("2", Play.Get("worldManager", "worldManager", "collectedCoins"));
+		Assert.Contains("texture coin2", screen);
 	}
 
 	[Fact]

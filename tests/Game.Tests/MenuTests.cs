@@ -92,7 +92,7 @@ public class MenuTests {
 		Assert.Equal(8, Count(stats, "Best Time: N/A  High Score: N/A"));
 		Assert.DoesNotContain("pieceTrue", stats);
 		// level 5 of the first stage, its piece level: the piece icon shows
-		string level5 = Play.Run("click 648 390", "frames 1", "screen");
+		string level5 = Play.Run("click 648 248", "frames 1", "screen");
 		Assert.Contains("grid 4", level5);
 		Assert.Contains("label \"Best Time: 0:30  High Score: 0\"", level5);
 		Assert.Contains("texture pieceTrue", level5);
@@ -114,6 +114,12 @@ public class MenuTests {
 		foreach (string s in new[] { "<qualityLevel>2<", "<fullscreen>1<", "<postfx>0<", "<screenWidth>1280<", "<screenHeight>800<" }) Assert.Contains(s, Play.Saves);
 		Assert.Equal(QualityLevel.Simple, QualitySettings.currentLevel);
 		Assert.Equal(1280, Screen.width);
+		// a level's camera effects follow the saved post-fx, off and then on again
+		Play.Run("load Level1", "frames 1");
+		foreach (string effect in new[] { "Vignetting", "BloomAndFlares", "DepthOfField" }) Assert.Equal("False", Play.Get("Main Camera", effect, "enabled"));
+		xmlWriter.instance.SetSetting("postfx", 1);
+		Play.Run("load Level1", "frames 1");
+		foreach (string effect in new[] { "Vignetting", "BloomAndFlares", "DepthOfField" }) Assert.Equal("True", Play.Get("Main Camera", effect, "enabled"));
 	}
 
 	[Theory]
@@ -172,6 +178,9 @@ public class MenuTests {
 		Play.Level("Level3");
 		Assert.Equal(3, PlayerPrefs.GetInt("unlockedLevels"));
 		Play.Run("touch Player gate", "frames 100");
+		Assert.Equal(4, PlayerPrefs.GetInt("unlockedLevels"));
+		// Replay on Level1's victory screen keeps the levels won since
+		Assert.Contains("scene Level1", Play.Run("load Level1", "frames 60", "touch gTrig Ground", "frames 10", "touch Player gate", "frames 60", "click 580 530", "frames 6"));
 		Assert.Equal(4, PlayerPrefs.GetInt("unlockedLevels"));
 		Play.Run("load Tutorial2", "frames 2");
 		Assert.Equal(2, PlayerPrefs.GetInt("unlockedTutorials"));

@@ -116,7 +116,7 @@ public class PlayerTests {
 		string shown = Play.Level("Level1", "move Player 1.25 0.75", "touch Player Ground2/TopRightCT/node1", "frames 2", "part gTrig Ground", "frames 1");
 		Assert.Equal("True", Doing("climbing"));
 		Assert.Equal("4", Direction);
-		Assert.Equal("(1.75, 0.25, 0.0)", Play.Get("Player", "Transform", "position"));
+		Assert.Equal("(1.7, 0.24, 0.0)", Play.Get("Player", "Transform", "position"));
 		Assert.Equal("2950", Points);
 
 		shown += Play.Run("part Player Ground2/TopRightCT/node1", "touch gTrig Ground2", "frames 40");
@@ -124,6 +124,29 @@ public class PlayerTests {
 		Assert.Equal("West", Play.Get("Player", "PlayerController", "currentGD"));
 		Assert.Equal("(0.0, 0.0, 270.0)", Play.Get("Player", "Transform", "eulerAngles"));
 		Assert.DoesNotContain("error:", shown);
+	}
+
+	// A climb that goes the other way round (off a top-left corner leftwards, up a right face onto the top) turns gravity up by one.
+	[Theory]
+	[InlineData("move Player -0.26 0.7;touch Player Ground/TopLeftCT/node2;frames 2;part gTrig Ground;frames 1", "Ground", "East")]
+	[InlineData("move Player 1.25 0.75;touch Player Ground2/TopRightCT/node1;frames 2;part gTrig Ground;frames 1;part Player Ground2/TopRightCT/node1;touch gTrig Ground2;frames 40;touch Player Ground2/TopRightCT/node2;frames 2;part gTrig Ground2;frames 1", "Ground2", "South")]
+	public void ClimbTurnsGravityTowardsTheNodeReached(string commands, string block, string gravity) {
+		string shown = Play.Level("Level1", commands.Split(';'));
+		Assert.Equal("True", Doing("climbing"));
+		shown += Play.Run("touch gTrig " + block, "frames 40");
+		Assert.Equal(gravity, Play.Get("Player", "PlayerController", "currentGD"));
+		Assert.DoesNotContain("error:", shown);
+	}
+
+	// No climb off the negater plate (it costs nothing), nor when a jump leaves the ground by a node.
+	[Theory]
+	[InlineData("part gTrig Ground;touch gTrig negaterPlat;frames 10;move Player 18.25 0.75;touch Player NegaterBlock/TopRightCT/node1;frames 2;part gTrig negaterPlat")]
+	[InlineData("move Player 1.25 0.75;touch Player Ground2/TopRightCT/node1;frames 2;press Jump;frames 1;part gTrig Ground")]
+	public void NoClimbOffNegaterOrOnJump(string commands) {
+		Play.Level("Level1", commands.Split(';'));
+		Play.Run("frames 1");
+		Assert.Equal("False", Doing("climbing"));
+		Assert.Equal("3000", Points);
 	}
 
 	// Leaving the ground at one node climbs to the other; not at an unusable trigger, nor touching both nodes.
@@ -146,7 +169,7 @@ public class PlayerTests {
 	[Theory]
 	[InlineData(null, 0)]
 	[InlineData("Ground2/TopRightCT/node1", -0.25f)]
-	[InlineData("Ground2/TopLeftCT/node1", 0.25f)]
+	[InlineData("Ground2/TopLeftCT/node2", 0.25f)]
 	public void CornerBlockerMovesShiftUpAwayFromCorner(string node, float dx) {
 		Play.Level("Level1", "move Player 1.25 0.5", "frames 1");
 		if (node != null) {

@@ -134,6 +134,7 @@ public class HUD : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
+		Time.timeScale = 1;
 		player = (PlayerController)FindObjectOfType(typeof(PlayerController));
 		pointSys = (pointSystem)FindObjectOfType(typeof(pointSystem));
 		
@@ -735,7 +736,7 @@ public class HUD : MonoBehaviour {
 						GUI.skin.button.hover.background = defeatHovor;
 						GUI.skin.button.active.background = defeatActive;
 						if(GUI.Button(new Rect(Screen.width - Screen.height * victorySlab.width / victorySlab.height * 0.72f, 0.798f * Screen.height, defeatNormal.width * (Screen.height * 0.1f) / defeatNormal.height , Screen.height * 0.1f), string.Empty)) {
-							if(!worldMan.levelIsTutorial && Application.loadedLevel + 1 < PlayerPrefs.GetInt("unlockedLevels")) {
+							if(!worldMan.levelIsTutorial && Application.loadedLevel + 1 > PlayerPrefs.GetInt("unlockedLevels")) {
 								PlayerPrefs.SetInt("unlockedLevels", Application.loadedLevel + 1);
 							}
 							Application.LoadLevelAsync(Application.loadedLevelName);
