@@ -22,8 +22,10 @@ public static class Commands {
 		if (w.Length == 0) return "";
 		try {
 			Do(w, line.Trim(), output);
-		} catch (FormatException) {
+		} catch (Exception e) when (e is FormatException || e is OverflowException) {
 			output.Add("unknown: " + line.Trim());
+		} catch (TargetInvocationException e) {
+			output.Add("error: " + e.InnerException.Message);
 		}
 		NewErrors(output);
 		return string.Join("\n", output);

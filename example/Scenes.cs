@@ -159,7 +159,7 @@ public static class Scenes {
 		Manager();
 		GameObject music = Obj("backgroundMusic");
 		musicController mc = Add<musicController>(music);
-		mc.bgMusicSource = Add<AudioSource>(music);
+		Add<AudioSource>(music);
 		mc.clips.background.length = 120;
 		Add<AudioSource>(Obj("miscSfx"));
 
@@ -286,7 +286,7 @@ public static class Scenes {
 
 		GameObject animateAlpha = Obj("AnimateAlpha", 12, 5);
 		Add<MeshRenderer>(animateAlpha);
-		Add<AnimateAlpha>(animateAlpha);
+		Add<AnimateAlpha>(animateAlpha).mat = null;	// manuallySetMat is off: it takes its renderer's material
 		GameObject glow = Obj("Glow", 14, 5);
 		Add<MeshRenderer>(glow);
 		Add<Glow>(glow).autoSelectMat = true;

@@ -23,6 +23,7 @@ public class pointSystem : MonoBehaviour {
 	
 	PlayerController player;
 	bool bonusesGiven;
+	float pointsToSubtract;	//what time has taken off the points and currentPoints does not show yet (under one point)
 	worldManager manager;
 	
 	// Use this for initialization
@@ -162,7 +163,9 @@ public class pointSystem : MonoBehaviour {
 		
 		if (currentPoints > 0 && (!player.doing.dead && !player.doing.won))
 		{
-			currentPoints -= Mathf.RoundToInt(Time.deltaTime*subtractionSpeed);
+			pointsToSubtract += Time.deltaTime*subtractionSpeed;
+			currentPoints -= Mathf.FloorToInt(pointsToSubtract);
+			pointsToSubtract -= Mathf.FloorToInt(pointsToSubtract);
 		}
 		else if (currentPoints < 0)
 		{

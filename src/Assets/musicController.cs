@@ -38,8 +38,8 @@ public class musicController : MonoBehaviour {
 
 	void Start () {
 		bgmVolume = 0.5f;
-		bgMusicSource.mute = false;
 		bgMusicSource = GetComponent<AudioSource>();
+		bgMusicSource.mute = false;
 		bgMusicSource.volume = bgmVolume;
 		otherSources = (AudioSource[])FindObjectsOfType(typeof(AudioSource));
 		

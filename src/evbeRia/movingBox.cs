@@ -71,7 +71,7 @@ public Animation[] plats;
 
 		if(pc.onMover) {
 			if(!isSolid) {
-				for(int i=0;i<moverPlats.Length-1;i++) {
+				for(int i=0;i<moverPlats.Length;i++) {
 					moverPlats[i].collider.material = solid;
 				}
 				isSolid = true;
@@ -79,7 +79,7 @@ public Animation[] plats;
 		}
 		else {
 			if(isSolid) {
-				for(int i=0;i<moverPlats.Length-1;i++) {
+				for(int i=0;i<moverPlats.Length;i++) {
 					moverPlats[i].collider.material = slippery;
 				}
 				isSolid = false;

@@ -1,4 +1,4 @@
-// Stands in for Unity's immediate-mode GUI (GUI, GUISkin, GUIStyle, GUIStyleState, GUIUtility): each call is recorded
+// Stands in for Unity's immediate-mode GUI (GUI, GUISkin, GUIStyle, GUIStyleState, GUIUtility, Event): each call is recorded
 // for the frame (Engine.Drawn), and a click queued by the driver makes the first control under it answer as the
 // engine's would. Nothing is rendered. Only what the game's scripts call.
 using System;
@@ -7,6 +7,13 @@ namespace UnityEngine {
 	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum EventType { Repaint }
+
+	// The frame loop calls OnGUI once a frame, as the engine's repaint event.
+	public class Event {
+		public static Event current = new Event();
+		public EventType type = EventType.Repaint;
+	}
 
 	public class GUIStyleState {
 		public Texture2D background;

@@ -180,6 +180,8 @@ public class LevelTests {
 	[InlineData("touch Player negaterTrig;frames 2;get negaterPlat Transform gameObject.tag", "Untagged")]
 	[InlineData("touch Player NegaterSwitch;frames 1;get NegaterSwitch NegaterSwitch switchable", "True")]
 	[InlineData("touch Player trig1;touch Player trig2;frames 31;get movingBox Transform position", "(24.0, 0.8, 0.0)")]
+	[InlineData("touch gTrig moverPlat;frames 2;get moverPlat BoxCollider material", "solid")]
+	[InlineData("touch gTrig moverPlat;frames 2;part gTrig moverPlat;frames 2;get moverPlat BoxCollider material", "slippery")]
 	[InlineData("touch Player spawner;frames 41;get appearBox Transform position", "(27.0, 0.0, 0.0)")]
 	[InlineData("touch Player teleporter1;frames 30;get Player Transform position", "(32.0, 0.5, 0.0)")]
 	[InlineData("touch Player FogOfWar;frames 1;get FogOfWar Transform position", "unknown: FogOfWar")]
@@ -214,7 +216,7 @@ public class LevelTests {
 	}
 
 	[Theory]
-	[InlineData("get AnimateAlpha MeshRenderer material.color", "RGBA(255, 255, 255, 0)")]
+	[InlineData("get AnimateAlpha MeshRenderer material.color", "RGBA(1, 1, 1, 0)")]
 	[InlineData("get Glow MeshRenderer material.color", "RGBA(0, 0, 0, 0)")]
 	[InlineData("get gate ParticleEmitter emit", "False")]
 	[InlineData("touch Player gate;frames 1;get gate ParticleEmitter emit", "True")]

@@ -34,6 +34,7 @@ public class MenuTests {
 		Assert.DoesNotContain("statisticsSlab", options);
 		Assert.Contains("texture buttonTex4", Play.Run(BackBut, "frames 1", "screen"));
 		Assert.Contains("quit", Play.Run(BackBut, "frames 1"));
+		Assert.Equal("unknown: frames 99999999999", Play.Run("frames 99999999999"));
 	}
 
 	[Fact]

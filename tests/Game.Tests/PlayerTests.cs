@@ -111,6 +111,16 @@ public class PlayerTests {
 		Assert.Equal(dies, Player.dieOnLand);
 	}
 
+	// A side shift counts the fall to the far end of the block it leaves, in East gravity as in South: 1 + (1 - (across + .5)).
+	[Fact]
+	public void ShiftForwardFromEastGravityCountsDeathDistanceToBlockEnd() {
+		Play.Level("Level1", "press ShiftRight", "frames 40");
+		float across = Player.transform.position.y - GameObject.Find("Ground").transform.position.y;
+		Play.Run("press ShiftRight", "frames 1");
+		Assert.Equal("True", Play.Get("shiftposes", "animationManager", "shiftingForward"));
+		Assert.Equal(1 + (1 - (across + .5f)), Player.deathDistance, 3);
+	}
+
 	[Fact]
 	public void Job09_ClimbRoundCornerAtUsableTrigger() {
 		string shown = Play.Level("Level1", "move Player 1.25 0.75", "touch Player Ground2/TopRightCT/node1", "frames 2", "part gTrig Ground", "frames 1");

@@ -260,7 +260,7 @@ public class Cam : MonoBehaviour
 			move=true;
 			horizontalOffset+=horIncrease*Time.deltaTime;
 			verticalOffset+=vertIncrease*Time.deltaTime;
-			normalDistance+=distanceIncrease;
+			normalDistance+=distanceIncrease*Time.deltaTime;
 		}
 		
 		//When the player wins or loses and a Screen is fading in

@@ -214,13 +214,15 @@ public class HUD : MonoBehaviour {
 		
 		if(gameState == gameStates.play) {
 			
-			//check current playtime
+			//check current playtime, once a frame
+			if(Event.current.type == EventType.Repaint) {
 				if(PlayerPrefs.HasKey("timePlayed")) {
 					PlayerPrefs.SetFloat("timePlayed", PlayerPrefs.GetFloat("timePlayed")+Time.deltaTime);
 				}
 				else {
 					PlayerPrefs.SetFloat("timePlayed", 0);
 				}
+			}
 			
 			GUI.color = new Color(1, 1, 1, 1);
 			//draw graphics box

@@ -475,12 +475,12 @@ public class animationManager : MonoBehaviour {
 					if (flipped) { player.deathDistance = 1 + (1 - (player.transform.position.x - player.gTrig.collidingWith.transform.position.x + .5f)); }		
 				}
 				if (player.currentGD == PlayerController.gravityDirections.East) {
-					if (!flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y) + .5f); }	
+					if (!flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f)); }	
 					if (flipped) { player.deathDistance = 1 + ((player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f)); }	
 				}
 				if (player.currentGD == PlayerController.gravityDirections.West) {
 					if (!flipped) { player.deathDistance = 1 + (player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f); }	
-					if (flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y) + .5f); }				
+					if (flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f)); }				
 				}
 				
 				//move player to end of block
@@ -579,12 +579,12 @@ public class animationManager : MonoBehaviour {
 					if (!flipped) { player.deathDistance = 1 + (1 - (player.transform.position.x - player.gTrig.collidingWith.transform.position.x + .5f)); }		
 				}
 				if (player.currentGD == PlayerController.gravityDirections.East) {
-					if (flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y) + .5f); }	
+					if (flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f)); }	
 					if (!flipped) { player.deathDistance = 1 + ((player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f)); }	
 				}
 				if (player.currentGD == PlayerController.gravityDirections.West) {
 					if (flipped) { player.deathDistance = 1 + (player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f); }	
-					if (!flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y) + .5f); }				
+					if (!flipped) { player.deathDistance = 1 + (1 - (player.transform.position.y - player.gTrig.collidingWith.transform.position.y + .5f)); }				
 				}
 				if (!player.moverShift) {
 					Vector3 _jumpPos = Vector3.zero;

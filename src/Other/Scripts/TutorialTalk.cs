@@ -44,6 +44,7 @@ public class TutorialTalk : MonoBehaviour {
 			cameraAudio.PlayOneShot(textSound);
 		}
 		instruction = _text;
+		StopCoroutine("removeText");
 		StartCoroutine("removeText", screenTime);
 	}
 	IEnumerator waitText(talkString text){

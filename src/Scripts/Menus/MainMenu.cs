@@ -105,7 +105,7 @@ public class MainMenu : MonoBehaviour
         audio.PlayOneShot(clip);
     }
 
-    void OnApplicationExit()
+    void OnApplicationQuit()
     {
         PlayerPrefs.SetInt("playedSplash", 0);
     }
@@ -815,6 +815,7 @@ public class MainMenu : MonoBehaviour
                                 PlayerPrefs.DeleteAll();
                                 PlayerPrefs.SetInt("unlockedLevels", 1);
                                 xmlWriter.instance.clearAll();
+                                totalCoinsCollected = xmlWriter.instance.GetAllCoins();
                                 clearYesNo = false;
                             }
                             if (GUI.Button(new Rect(LeftOffset + bgWidth * .61f, TopOffset + bgHeight * .63f, bgWidth * .1f, bgHeight * .1f), "No"))
@@ -859,7 +860,7 @@ public class MainMenu : MonoBehaviour
 
                     if (GUI.Button(new Rect(0,Screen.height-defeatNormal.height*0.4f, defeatNormal.width*0.4f, defeatNormal.height*0.4f), ""))
                     {
-                        Application.LoadLevelAsync("Level" + Random.Range(1, 90));
+                        Application.LoadLevelAsync("Level" + Random.Range(1, 91));
                     }
 
                     GUI.DrawTexture(new Rect(0, Screen.height - defeatNormal.height * 0.4f, defeatNormal.width * 0.4f, defeatNormal.height * 0.4f), randomIcon);

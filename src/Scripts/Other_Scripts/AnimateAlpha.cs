@@ -15,11 +15,11 @@ public class AnimateAlpha : MonoBehaviour {
 		yield return new WaitForSeconds(time);
 	}
 	void Update () {
-		mat.color = new Color(255f, 255f, 255f, alpha);
 		if(!manuallySetMat){
 			MeshRenderer mr = (MeshRenderer)GetComponent(typeof(MeshRenderer));
 			mat = mr.material;
 		}
+		mat.color = new Color(1f, 1f, 1f, alpha);
 		if(fadeIn){
 			alpha = Mathf.MoveTowards(alpha, 0.6f, rate * Time.deltaTime);
 			if(alpha >= 0.6f){

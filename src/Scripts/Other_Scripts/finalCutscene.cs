@@ -124,7 +124,7 @@ public class finalCutscene : MonoBehaviour {
 				defeatNormal.width* (Screen.height*0.1f)/defeatNormal.height, Screen.height * 0.030f), (xmlWriter.instance.GetHighScore(90)).ToString());
 		GUI.skin.label.normal.background = null;
 		GUI.skin.label.alignment = cachedAlignment;
-		if(showStats == false && fadeValue > 0){
+		if(Event.current.type == EventType.Repaint && showStats == false && fadeValue > 0){
 			fadeValue -= Time.deltaTime * 2;
 		}
 	}
