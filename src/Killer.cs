@@ -22,7 +22,6 @@ public class Killer : MonoBehaviour {
 		GameObject eyeLid = transform.FindChild("Killer").gameObject;
 		eyeLid.AddComponent<skinnedRenderQueuer>();
 		
-		Transform temp = anim.transform;
 		MeshRenderer[] meshes = GetComponentsInChildren<MeshRenderer>();
 		
 		foreach(MeshRenderer ms in meshes){

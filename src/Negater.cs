@@ -50,7 +50,7 @@ public class Negater : isCollidingTrigger {
 	
 	void turnOff() {
 		animationManager aManager = (animationManager) FindObjectOfType(typeof(animationManager));
-		aManager.StartCoroutine("deactivateNegater",GetComponent<Negater>());
+		aManager.StartCoroutine("deactivateNegater",this);
 		switchedOff = true;
 		foreach(Negater neg in nodes){
 			neg.switchedOff = true;

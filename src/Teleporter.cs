@@ -128,8 +128,8 @@ public class Teleporter : MonoBehaviour {
 
 		player.transform.position = new Vector3(position.x, position.y, 0.0f );
 		player.shiftDirection = shiftDirection;
-		Cam Camera = (Cam)FindObjectOfType(typeof(Cam));
-		Camera.resetPos();
+		Cam cam = (Cam)FindObjectOfType(typeof(Cam));
+		cam.resetPos();
 
 	}
 }

@@ -78,12 +78,12 @@ private bool deletedStuffs;
 			print("activated");
 			if(collectDirection == 0) {
 				animationManager shiftPoses = (animationManager) FindObjectOfType(typeof(animationManager));
-				shiftPoses.StartCoroutine("activateSpawner", ((appearBox)this.GetComponent(typeof(appearBox))));
+				shiftPoses.StartCoroutine("activateSpawner", this);
 				_spawned = true;
 			}
 			else if(player.shiftDirection == collectDirection) {
 				animationManager shiftPoses = (animationManager) FindObjectOfType(typeof(animationManager));
-				shiftPoses.StartCoroutine("activateSpawner", ((appearBox)this.GetComponent(typeof(appearBox))));
+				shiftPoses.StartCoroutine("activateSpawner", this);
 				_spawned = true;
 			}
 		}

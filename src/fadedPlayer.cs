@@ -31,7 +31,7 @@ public class fadedPlayer : MonoBehaviour {
 		DefeatGround.transform.localScale = new Vector3(0.5f,0.5f,0.5f);
 
 		GameObject noShift = (GameObject) Instantiate(Resources.Load("NoShiftFX", typeof(GameObject)), Vector3.zero, Quaternion.Euler(0,0,0));
-		GameObject HeadPoint = (GameObject) transform.FindChild("BodyCtrl").FindChild("HipCtrl").FindChild("Spine 1").FindChild("Spine 2").gameObject;
+		GameObject HeadPoint = transform.FindChild("BodyCtrl").FindChild("HipCtrl").FindChild("Spine 1").FindChild("Spine 2").gameObject;
 		noShift.transform.parent = HeadPoint.transform;
 		noShift.transform.localPosition = new Vector3(0.03f, 0.54f, 0.1f);
 		noShift.transform.localEulerAngles = new Vector3(0f, 180f, 275f);

@@ -89,12 +89,12 @@ public Animation[] plats;
 
 		if(collectDirection == 0) {
 			if(pc.gTrig.isGrounded && !pc.stopped && !pc.aManager.climbing && !pc.aManager.landing && !gogogo && trig1.isColliding && trig2.isColliding && trig1.collidingWith.tag == "Player" && trig2.collidingWith.tag == "Player" && !ap.activatingMover) {
-				ap.StartCoroutine("activateMover", ((movingBox)this.GetComponent(typeof(movingBox))));
+				ap.StartCoroutine("activateMover", this);
 			}
 		}
 		else {
 			if(pc.shiftDirection == collectDirection && pc.gTrig.isGrounded && !pc.stopped && !pc.aManager.climbing && !pc.aManager.landing && !gogogo && trig1.isColliding && trig2.isColliding && trig1.collidingWith.tag == "Player" && trig2.collidingWith.tag == "Player" && !ap.activatingMover) {
-				ap.StartCoroutine("activateMover", ((movingBox)this.GetComponent(typeof(movingBox))));
+				ap.StartCoroutine("activateMover", this);
 			}
 		}
 

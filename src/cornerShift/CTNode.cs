@@ -8,7 +8,7 @@ public class CTNode : MonoBehaviour {
 	void Start(){
 		GameObject temp = (GameObject)GameObject.Instantiate(Resources.Load("cornerShiftBlocker", typeof(GameObject)), Vector3.zero, Quaternion.Euler(0, 0, 0));
 		temp.transform.parent = transform;
-		noShiftTrigger block = temp.gameObject.GetComponent<noShiftTrigger>();
+		noShiftTrigger block = temp.GetComponent<noShiftTrigger>();
 		if(transform.parent.name == "TopLeftCT"){
 			if(orientation == CTNode.orientations.South){
 				temp.transform.localPosition = new Vector3(-0.055f, 0.1f, 0);

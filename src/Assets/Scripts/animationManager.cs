@@ -902,7 +902,7 @@ public class animationManager : MonoBehaviour {
 		AnimationClip airCoinCollect = (AnimationClip)Resources.Load("airCoinGrab", typeof(AnimationClip));
 		AnimationClip pieceAC = (AnimationClip)Resources.Load("pieceGrab", typeof(AnimationClip));	
 		
-		GameObject tempPieceAnim = (GameObject)Instantiate ((GameObject)Resources.Load("pieceAnim", typeof(GameObject)), Vector3.zero, Quaternion.Euler(0,0,0));
+		GameObject tempPieceAnim = (GameObject)Instantiate (Resources.Load("pieceAnim", typeof(GameObject)), Vector3.zero, Quaternion.Euler(0,0,0));
 		tempPieceAnim.transform.parent = transform;
 		tempPieceAnim.transform.localPosition = Vector3.zero;
 		tempPieceAnim.transform.localEulerAngles = Vector3.zero;

@@ -35,7 +35,7 @@ public class finalCutscene : MonoBehaviour {
 		int sInt = Mathf.FloorToInt(s);
 		int m = Mathf.FloorToInt((sInt / 60));
 		int sec = sInt - (m * 60);
-		return new Vector2((float)m, (float)sec);
+		return new Vector2(m, sec);
 	}
 	
 	
